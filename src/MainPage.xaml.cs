@@ -9,6 +9,57 @@ namespace CalvaVan
 {
 	public partial class MainPage : ContentPage
 	{
+		private int requestedShiftLength;
+		private CancellationTokenSource findSchCts;
+		private string cannotMakeItReason = "";
+
+		public MainPage()
+		{
+			InitializeComponent();
+			ShowOriginal();
+			SetClockInOutButtons();
+			CheckCurrentVersion();
+			CheckRenewalMonth();
+			CheckSchedulingStatus();
+		}
+
+		private async void CheckSchedulingStatus()
+		{
+			string status = await OperatorClass.CheckUserIDSchStatus(App.OperatorUnique);
+			if (status == "Pending")
+			{
+				ShowOnly(SchedulingStartStackLayout, 1);
+			}
+			else if (status == "Accepted")
+			{
+				ShowSchedulingAccepted();
+			}
+		}
+
+		private void ShowOnly(View layout, int titleType)
+		{
+			View[] layouts = { OriginalStackLayout, SchedulingStartStackLayout, SchedulingShiftTypeStackLayout, SchedulingWaitingStackLayout, SchedulingFoundStackLayout, SchedulingNewShiftStackLayout, SchedulingCancelStackLayout, SchedulingAcceptedLayout, SchedulingCountdownStackLayout };
+			foreach (View v in layouts)
+			{
+				v.IsVisible = v == layout;
+			}
+			SetTitle(titleType);
+		}
+
+		private void ShowOriginal() => ShowOnly(OriginalStackLayout, 0);
+
+		private void ShowSchedulingShiftType() => ShowOnly(SchedulingShiftTypeStackLayout, 1);
+
+		private void ShowSchedulingNo() => ShowOnly(SchedulingCancelStackLayout, 1);
+
+		private void ShowSchedulingFound() => ShowOnly(SchedulingFoundStackLayout, 1);
+
+		private void ShowSchedulingWaiting()
+		{
+			ShowOnly(SchedulingWaitingStackLayout, 1);
+			RequestShift(requestedShiftLength);
+		}
+
 		private void ShowSchedulingNewShift()
 		{
 			CannotHoursRB.IsChecked = false;
@@ -87,7 +138,7 @@ namespace CalvaVan
 
 		public async void CheckCurrentVersion()
 		{
-			string s = await CurrentVersion(App.UserVersion);
+			string s = await CurrentVersion(App.Version);
 			try
 			{
 				if (s == "NeedsUpdate")

@@ -1,0 +1,9 @@
+namespace CalvaVan;
+
+public partial class CallPage : ContentPage
+{
+	public CallPage()
+	{
+		InitializeComponent();
+	}
+}

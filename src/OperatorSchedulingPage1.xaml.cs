@@ -1,0 +1,9 @@
+namespace CalvaVan;
+
+public partial class OperatorSchedulingPage1 : ContentPage
+{
+	public OperatorSchedulingPage1()
+	{
+		InitializeComponent();
+	}
+}

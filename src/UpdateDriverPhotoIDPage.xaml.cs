@@ -1,0 +1,9 @@
+namespace CalvaVan;
+
+public partial class UpdateDriverPhotoIDPage : ContentPage
+{
+	public UpdateDriverPhotoIDPage()
+	{
+		InitializeComponent();
+	}
+}

@@ -1,0 +1,9 @@
+namespace CalvaVan;
+
+public partial class UpdateVersionPage : ContentPage
+{
+	public UpdateVersionPage()
+	{
+		InitializeComponent();
+	}
+}

@@ -1,0 +1,55 @@
+using System.Net;
+using AppDataServer;
+using Phone;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace CalvaVan.Tests;
+
+/// <summary>
+/// Each test gets a fresh server stand-in seeded from data.json, the app pointed at it, and a phone
+/// with empty preferences; Start launches the app as the phone does. Servers are left running, so
+/// that requests still in flight from an app that a test left get their answers.
+/// </summary>
+public abstract class AppTest : IDisposable
+{
+    protected readonly Server Server = new Server(AppContext.BaseDirectory);
+    protected Phone.Phone Phone;
+
+    protected AppTest()
+    {
+        Server.Start(0);
+        UiThread.Errors.Clear();
+        HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + Server.Port);
+        PhonePreferences.Store.Clear();
+        PhoneAppInfo.AppVersion = "1.0";
+    }
+
+    /// <summary>Starts the app logged in (saved) as the operator, or logged out with null.</summary>
+    protected Phone.Phone Start(string operatorID = null)
+    {
+        if (operatorID != null)
+        {
+            PhonePreferences.Store["OperatorUnique"] = operatorID;
+            PhonePreferences.Store["UserPhone"] = (string)Server.Data["Operators"].AsArray().First(o => (string)o["OperatorID"] == operatorID)["PrimaryPhone"];
+            PhonePreferences.Store["IsUserLoggedIn"] = true;
+        }
+        Phone = global::Phone.Phone.Start();
+        return Phone;
+    }
+
+    protected void WaitFor(Func<bool> condition, string what, int seconds = 10) => Assert.True(Phone.WaitFor(condition, seconds), "waited for " + what + "\n" + Phone.Screen());
+
+    protected void WaitForPage(string title) => WaitFor(() => Phone.CurrentPage.Title == title, "page " + title);
+
+    protected void WaitForAlert(string text) => WaitFor(() => Phone.Alerts.Any(a => a.Contains(text)), "alert " + text);
+
+    protected T Named<T>(string name) where T : Element => Phone.Find<T>(name);
+
+    public void Dispose()
+    {
+        Phone?.Dispose();
+        Assert.Empty(UiThread.Errors);
+    }
+}
