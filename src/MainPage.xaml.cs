@@ -379,7 +379,7 @@ namespace CalvaVan
 					if (flag2)
 					{
 						Console.WriteLine("Task was cancelled");
-						findSchCts.Token.ThrowIfCancellationRequested();
+						return;
 					}
 					try
 					{
@@ -410,7 +410,7 @@ namespace CalvaVan
 					if (flag2)
 					{
 						Console.WriteLine("Task was cancelled");
-						findSchCts.Token.ThrowIfCancellationRequested();
+						return;
 					}
 					try
 					{
@@ -421,7 +421,7 @@ namespace CalvaVan
 					{
 						Console.WriteLine("Task was succesfully cancelled");
 						findSchCts.Dispose();
-						break;
+						return;
 					}
 				}
 			}

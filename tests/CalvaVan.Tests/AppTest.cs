@@ -1,4 +1,5 @@
 using System.Net;
+using System.Text.Json.Nodes;
 using AppDataServer;
 using Phone;
 using Xunit;
@@ -44,6 +45,19 @@ public abstract class AppTest : IDisposable
     protected void WaitForPage(string title) => WaitFor(() => Phone.CurrentPage.Title == title, "page " + title);
 
     protected void WaitForAlert(string text) => WaitFor(() => Phone.Alerts.Any(a => a.Contains(text)), "alert " + text);
+
+    protected JsonNode Operator(string id) => Server.Data["Operators"].AsArray().First(o => (string)o["OperatorID"] == id);
+
+    /// <summary>No open shift: CheckUserIDSchStatus answers None and MainPage stays on its menu.</summary>
+    protected void ClosePool()
+    {
+        foreach (JsonNode shift in Server.Data["Shifts"].AsArray().Where(s => (string)s["Status"] == "Open"))
+        {
+            shift["Status"] = "Closed";
+        }
+    }
+
+    protected bool Shown(string name) => Named<VisualElement>(name).IsVisible;
 
     protected T Named<T>(string name) where T : Element => Phone.Find<T>(name);
 

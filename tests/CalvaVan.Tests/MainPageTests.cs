@@ -6,20 +6,7 @@ namespace CalvaVan.Tests;
 
 public class MainPageTests : AppTest
 {
-    private JsonNode Operator(string id) => Server.Data["Operators"].AsArray().First(o => (string)o["OperatorID"] == id);
-
     private JsonNode Shift(int id) => Server.Data["Shifts"].AsArray().First(s => (int)s["Id"] == id);
-
-    /// <summary>No open shift: CheckUserIDSchStatus answers None and MainPage stays on its menu.</summary>
-    private void ClosePool()
-    {
-        foreach (JsonNode shift in Server.Data["Shifts"].AsArray().Where(s => (string)s["Status"] == "Open"))
-        {
-            shift["Status"] = "Closed";
-        }
-    }
-
-    private bool Shown(string name) => Named<VisualElement>(name).IsVisible;
 
     [Fact]
     public void ClockButtonFollowsIsClockedIn()
@@ -126,6 +113,24 @@ public class MainPageTests : AppTest
         Phone.Tap("Exit");
         WaitFor(() => Shown("OriginalStackLayout") && !Shown("SchedulingWaitingStackLayout"), "main menu");
         Assert.DoesNotContain(Server.Data["Shifts"].AsArray(), s => (string)s["Status"] == "Reserved");
+    }
+
+    [Fact]
+    public void ExitWhileLookingForAnotherShiftStaysOnTheMainMenu()
+    {
+        Start("OP101");
+        WaitFor(() => Shown("SchedulingStartStackLayout"), "scheduling start");
+        Phone.Tap("Yes");
+        Phone.Tap("Double Shift (16 hours)");
+        WaitFor(() => Shown("SchedulingFoundStackLayout"), "found");
+        Phone.Tap("Deny");
+        WaitFor(() => Shown("SchedulingNewShiftStackLayout"), "new shift reasons");
+        Phone.Check("I cannot run that machine");
+        Phone.Tap("SendDenyButton");
+        Phone.Tap("Exit");
+        Phone.Settle();
+        Assert.True(Shown("OriginalStackLayout"));
+        Assert.False(Shown("SchedulingWaitingStackLayout"));
     }
 
     [Fact]
