@@ -1,0 +1,47 @@
+using Phone;
+using Xunit;
+
+namespace CalvaVan.Tests;
+
+public class ClockTests : AppTest
+{
+    [Fact]
+    public void ClockInSendsTheLocation_StartsTheServiceThatReportsItEveryMinute()
+    {
+        ClosePool();
+        Start("OP101");
+        WaitFor(() => Shown("ClockInButton"), "Clock In");
+        Phone.Tap("Clock In");
+        WaitForPage("Request Clock In");
+        Phone.Tap("Request Clock In");
+        WaitForAlert("Clock In: Clock in request received for Dana Frost at 39.8561,-104.6737.");
+        WaitFor(() => Phone.CurrentPage is MainPage, "MainPage");
+        Assert.True((bool)Operator("OP101")["ClockedIn"]);
+        Assert.Equal("39.8561,-104.6737", (string)Operator("OP101")["Location"]);
+        Assert.True((bool)PhonePreferences.Store["LocationServiceRunning"]);
+
+        Phone.Tap("Reload");
+        WaitFor(() => Shown("ClockOutButton"), "Clock Out");
+
+        WaitFor(() => Server.Data["Locations"] != null, "a location sent", 75);
+        Assert.Equal("OP101", (string)Server.Data["Locations"][0]["OperatorID"]);
+        Assert.StartsWith("39.8561~-104.6737~0.0000~", (string)Server.Data["Locations"][0]["Data"]);
+    }
+
+    [Fact]
+    public void ClockOutSendsTheLocationAndStopsTheService()
+    {
+        Operator("OP101")["ClockedIn"] = true;
+        PhonePreferences.Store["LocationServiceRunning"] = true;
+        ClosePool();
+        Start("OP101");
+        WaitFor(() => Shown("ClockOutButton"), "Clock Out");
+        Phone.Tap("Clock Out");
+        WaitForPage("Request Clock Out");
+        Phone.Tap("Request Clock Out");
+        WaitForAlert("Clock Out: Clock out request received for Dana Frost at 39.8561,-104.6737.");
+        WaitFor(() => Phone.CurrentPage is MainPage, "MainPage");
+        Assert.False((bool)Operator("OP101")["ClockedIn"]);
+        Assert.False((bool)PhonePreferences.Store["LocationServiceRunning"]);
+    }
+}
