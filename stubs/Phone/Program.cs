@@ -20,7 +20,7 @@ public static class Program
                 continue;
             }
             string[] words = line.Trim().Split(' ', 2);
-            string rest = words.Length > 1 ? words[1] : "";
+            string rest = words.Length > 1 ? words[1].Trim() : "";
             try
             {
                 switch (words[0])

@@ -57,6 +57,16 @@ public abstract class AppTest : IDisposable
         }
     }
 
+    /// <summary>Starts the app as the operator with no open shift and taps a main menu button.</summary>
+    protected void OpenFromMenu(string operatorID, string button)
+    {
+        ClosePool();
+        Start(operatorID);
+        WaitFor(() => Shown("OriginalStackLayout") && Shown("ClockInButton"), "main menu");
+        Phone.Tap(button);
+        WaitFor(() => Phone.CurrentPage is not MainPage, button);
+    }
+
     protected bool Shown(string name) => Named<VisualElement>(name).IsVisible;
 
     protected T Named<T>(string name) where T : Element => Phone.Find<T>(name);
