@@ -7,6 +7,7 @@ public static class Program
     public static void Main()
     {
         Console.WriteLine("commands: tap <name or button text>, type <entry> <text>, check <radio button>, back, show, restart, resume, quit");
+        CalvaVan.Classes.MessagingService.AppResumed += (s, e) => Console.WriteLine("app resumed (MessagingService.AppResumed)");
         Phone phone = Phone.Start();
         phone.Settle();
         Console.WriteLine(phone.Screen());
