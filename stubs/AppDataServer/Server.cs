@@ -266,7 +266,11 @@ public class Server
 
     private string ReserveShift(string operatorID, int length)
     {
-        JsonNode shift = Reserved(operatorID) ?? Shifts.FirstOrDefault(s => (string)s["Status"] == "Open" && (int)s["Length"] == length);
+        return Reserve(Reserved(operatorID) ?? Shifts.FirstOrDefault(s => (string)s["Status"] == "Open" && (int)s["Length"] == length), operatorID);
+    }
+
+    private static string Reserve(JsonNode shift, string operatorID)
+    {
         if (shift == null)
         {
             return "Waiting";
@@ -289,15 +293,8 @@ public class Server
         JsonNode op = Operator(operatorID);
         JsonNode last = Shifts.FirstOrDefault(s => (int)s["Id"] == ((int?)op["LastShiftId"] ?? 0));
         string key = reason == "machine" ? "EquipmentType" : "Start";
-        JsonNode shift = Shifts.FirstOrDefault(s => (string)s["Status"] == "Open"
-            && (last == null || ((int)s["Length"] == (int)last["Length"] && Text(s[key]) != Text(last[key]))));
-        if (shift == null)
-        {
-            return "Waiting";
-        }
-        shift["Status"] = "Reserved";
-        shift["OperatorID"] = operatorID;
-        return "Ok";
+        return Reserve(Shifts.FirstOrDefault(s => (string)s["Status"] == "Open"
+            && (last == null || ((int)s["Length"] == (int)last["Length"] && Text(s[key]) != Text(last[key])))), operatorID);
     }
 
     /// <summary>Accepts or gives up the operator's reserved shift.</summary>

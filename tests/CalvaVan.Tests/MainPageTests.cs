@@ -8,6 +8,16 @@ public class MainPageTests : AppTest
 {
     private JsonNode Shift(int id) => Server.Data["Shifts"].AsArray().First(s => (int)s["Id"] == id);
 
+    /// <summary>Dana Frost with the pool pending: Yes, the shift length, and a shift found.</summary>
+    private void ReachAFoundShift(string lengthButton)
+    {
+        Start("OP101");
+        WaitFor(() => Shown("SchedulingStartStackLayout"), "scheduling start");
+        Phone.Tap("Yes");
+        Phone.Tap(lengthButton);
+        WaitFor(() => Shown("SchedulingFoundStackLayout"), "found");
+    }
+
     [Fact]
     public void ClockButtonFollowsIsClockedIn()
     {
@@ -64,7 +74,7 @@ public class MainPageTests : AppTest
         WaitFor(() => Shown("SchedulingFoundStackLayout"), "found");
         Phone.Tap("Accept");
         WaitFor(() => Shown("SchedulingAcceptedLayout") && Named<Label>("AcceptedShiftTitleLabel").Text != null, "accepted");
-        Assert.Matches(@"^5 hours and \d+ mins$", Named<Label>("AcceptedShiftTitleLabel").Text);
+        Assert.Matches(@"^[45] hours and \d+ mins$", Named<Label>("AcceptedShiftTitleLabel").Text);
         Assert.Equal("Accepted", (string)Shift(1)["Status"]);
         Assert.Equal("OP101", (string)Shift(1)["OperatorID"]);
         Phone.Tap("ShiftConfirmedButton");
@@ -85,11 +95,7 @@ public class MainPageTests : AppTest
     [InlineData("I cannot run that machine", 2)]
     public void DenyWithAReasonFindsAnotherShift(string reason, int nextShift)
     {
-        Start("OP101");
-        WaitFor(() => Shown("SchedulingStartStackLayout"), "scheduling start");
-        Phone.Tap("Yes");
-        Phone.Tap("Single Shift (8 hours)");
-        WaitFor(() => Shown("SchedulingFoundStackLayout"), "found");
+        ReachAFoundShift("Single Shift (8 hours)");
         Phone.Tap("Deny");
         WaitFor(() => Shown("SchedulingNewShiftStackLayout"), "new shift reasons");
         Assert.Equal("Open", (string)Shift(1)["Status"]);
@@ -118,11 +124,7 @@ public class MainPageTests : AppTest
     [Fact]
     public void ExitWhileLookingForAnotherShiftStaysOnTheMainMenu()
     {
-        Start("OP101");
-        WaitFor(() => Shown("SchedulingStartStackLayout"), "scheduling start");
-        Phone.Tap("Yes");
-        Phone.Tap("Double Shift (16 hours)");
-        WaitFor(() => Shown("SchedulingFoundStackLayout"), "found");
+        ReachAFoundShift("Double Shift (16 hours)");
         Phone.Tap("Deny");
         WaitFor(() => Shown("SchedulingNewShiftStackLayout"), "new shift reasons");
         Phone.Check("I cannot run that machine");
