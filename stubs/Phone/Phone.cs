@@ -54,6 +54,10 @@ public class Phone : IDisposable
 
     private void Attach(Element element)
     {
+        if (element.Handler != null)
+        {
+            return;
+        }
         IElementHandler handler = element switch
         {
             Microsoft.Maui.Controls.Window => new WindowStandIn(),
@@ -61,7 +65,7 @@ public class Phone : IDisposable
             Page => new PageStandIn(),
             _ => null,
         };
-        if (handler != null && element.Handler == null)
+        if (handler != null)
         {
             handler.SetMauiContext(context);
             element.Handler = handler;
@@ -70,7 +74,10 @@ public class Phone : IDisposable
 
     public INavigation Navigation => ((NavigationPage)Window.Page).Navigation;
 
-    public Page CurrentPage => UiThread.Main.Invoke(() => ((NavigationPage)Window.Page).CurrentPage);
+    public Page CurrentPage => UiThread.Main.Invoke(() => OnScreen);
+
+    /// <summary>The page on screen; read it on the UI thread.</summary>
+    private Page OnScreen => ((NavigationPage)Window.Page).CurrentPage;
 
     private Task<bool> ShowAlert(Page page, AlertArguments alert)
     {
@@ -111,7 +118,7 @@ public class Phone : IDisposable
     /// <summary>An element of the current page by x:Name, button text, entry placeholder or radio button content.</summary>
     public T Find<T>(string target) where T : Element => UiThread.Main.Invoke(() =>
     {
-        Page page = ((NavigationPage)Window.Page).CurrentPage;
+        Page page = OnScreen;
         if (page.FindByName(target) is T named)
         {
             return named;
@@ -171,7 +178,7 @@ public class Phone : IDisposable
     /// <summary>The current page as text: title, labels, entries, buttons and radio buttons.</summary>
     public string Screen() => UiThread.Main.Invoke(() =>
     {
-        Page page = ((NavigationPage)Window.Page).CurrentPage;
+        Page page = OnScreen;
         StringBuilder text = new StringBuilder($"== {page.Title} ({page.GetType().Name}) ==\n");
         foreach (Element e in Visible(page))
         {

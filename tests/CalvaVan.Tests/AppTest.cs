@@ -62,7 +62,7 @@ public abstract class AppTest : IDisposable
     {
         ClosePool();
         Start(operatorID);
-        WaitFor(() => Shown("OriginalStackLayout") && Shown("ClockInButton"), "main menu");
+        WaitFor(() => Shown("OriginalStackLayout") && (Shown("ClockInButton") || Shown("ClockOutButton")), "main menu");
         Phone.Tap(button);
         WaitFor(() => Phone.CurrentPage is not MainPage, button);
     }

@@ -8,10 +8,7 @@ public class ClockTests : AppTest
     [Fact]
     public void ClockInSendsTheLocation_StartsTheServiceThatReportsItEveryMinute()
     {
-        ClosePool();
-        Start("OP101");
-        WaitFor(() => Shown("ClockInButton"), "Clock In");
-        Phone.Tap("Clock In");
+        OpenFromMenu("OP101", "Clock In");
         WaitForPage("Request Clock In");
         Phone.Tap("Request Clock In");
         WaitForAlert("Clock In: Clock in request received for Dana Frost at 39.8561,-104.6737.");
@@ -33,10 +30,7 @@ public class ClockTests : AppTest
     {
         Operator("OP101")["ClockedIn"] = true;
         PhonePreferences.Store["LocationServiceRunning"] = true;
-        ClosePool();
-        Start("OP101");
-        WaitFor(() => Shown("ClockOutButton"), "Clock Out");
-        Phone.Tap("Clock Out");
+        OpenFromMenu("OP101", "Clock Out");
         WaitForPage("Request Clock Out");
         Phone.Tap("Request Clock Out");
         WaitForAlert("Clock Out: Clock out request received for Dana Frost at 39.8561,-104.6737.");
