@@ -3,6 +3,7 @@ using Microsoft.Maui.Controls;
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 namespace CalvaVan
@@ -317,7 +318,7 @@ namespace CalvaVan
 			{
 				ex.ToString();
 			}
-			return "NeedsUpdate";
+			return "Error";
 		}
 
 		private async void CheckRenewalMonth()
@@ -386,6 +387,10 @@ namespace CalvaVan
 						await Task.Delay(30000, findSchCts.Token);
 						schAttempt = await ScheduleClass.ReserveShift(length, App.OperatorUnique);
 					}
+					catch (Exception) when (!findSchCts.IsCancellationRequested)
+					{
+						Console.WriteLine("Reservation failed, trying again");
+					}
 					catch (Exception)
 					{
 						Console.WriteLine("Task was succesfully cancelled");
@@ -393,6 +398,10 @@ namespace CalvaVan
 						return;
 					}
 				}
+			}
+			if (findSchCts.IsCancellationRequested)
+			{
+				return;
 			}
 			ShowSchedulingFound();
 		}
@@ -417,6 +426,10 @@ namespace CalvaVan
 						await Task.Delay(30000, findSchCts.Token);
 						schAttempt = await ScheduleClass.ReserveNewShift(reason, App.OperatorUnique);
 					}
+					catch (Exception) when (!findSchCts.IsCancellationRequested)
+					{
+						Console.WriteLine("Reservation failed, trying again");
+					}
 					catch (Exception)
 					{
 						Console.WriteLine("Task was succesfully cancelled");
@@ -424,6 +437,10 @@ namespace CalvaVan
 						return;
 					}
 				}
+			}
+			if (findSchCts.IsCancellationRequested)
+			{
+				return;
 			}
 			ShowSchedulingWaiting();
 		}
@@ -475,8 +492,12 @@ namespace CalvaVan
 				bool flag4 = responses[0] == "Ok";
 				if (flag4)
 				{
-					await DisplayAlert("Feedback Sent", responses[1], "Ok");
+					await DisplayAlert("Feedback Sent", responses[responses.Length - 1], "Ok");
 					ShowOriginal();
+				}
+				else
+				{
+					await DisplayAlert(responses[0], responses[responses.Length - 1], "Ok");
 				}
 			}
 			else
@@ -495,7 +516,9 @@ namespace CalvaVan
 			request.Headers.Add("Type", "SendSchedulingReason");
 			request.Headers.Add("Key", "YOUR_API_KEY");
 			request.Headers.Add("operatorID", operatorID);
-			request.Headers.Add("reason", reason);
+			// Typed text can hold what a header cannot carry (line breaks, accented letters): such
+			// characters go percent-encoded as UTF-8, and plain text goes as it is.
+			request.Headers.Add("reason", Regex.Replace(reason, @"[^\x20-\x7E]+", m => Uri.EscapeDataString(m.Value)));
 			HttpClient client = new HttpClient();
 			HttpResponseMessage response = await client.SendAsync(request);
 			return await response.Content.ReadAsStringAsync();

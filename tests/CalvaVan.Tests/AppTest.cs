@@ -22,10 +22,14 @@ public abstract class AppTest : IDisposable
     {
         Server.Start(0);
         UiThread.Errors.Clear();
-        HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + Server.Port);
+        SetNetwork(true);
         PhonePreferences.Store.Clear();
         PhoneAppInfo.AppVersion = "1.0";
+        PhoneGeolocation.Position = "39.8561,-104.6737";
     }
+
+    /// <summary>The app's requests reach the server, or (down) a port where nothing listens.</summary>
+    protected void SetNetwork(bool up) => HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + (up ? Server.Port : 1));
 
     /// <summary>Starts the app logged in (saved) as the operator, or logged out with null.</summary>
     protected Phone.Phone Start(string operatorID = null)

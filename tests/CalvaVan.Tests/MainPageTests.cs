@@ -56,6 +56,15 @@ public class MainPageTests : AppTest
     }
 
     [Fact]
+    public void VersionCheckThatFailsAlertsAndStaysOnTheMainPage()
+    {
+        Operator("OP101")["Experience"] = null;
+        Start("OP101");
+        WaitForAlert("Error: Error Checking Version");
+        Assert.IsType<MainPage>(Phone.CurrentPage);
+    }
+
+    [Fact]
     public void BadgeRenewalAlertInTheServersMonth()
     {
         Operator("OP101")["BadgeMonth"] = DateTime.Now.Month;
@@ -122,6 +131,22 @@ public class MainPageTests : AppTest
     }
 
     [Fact]
+    public void WaitingGoesOnAfterAFailedTry_AndFindsTheShift()
+    {
+        Start("OP101");
+        WaitFor(() => Shown("SchedulingStartStackLayout"), "scheduling start");
+        Phone.Tap("Yes");
+        Phone.Tap("24 Hour Shift");
+        WaitFor(() => Shown("SchedulingWaitingStackLayout"), "waiting");
+        SetNetwork(false);
+        Thread.Sleep(33000);
+        SetNetwork(true);
+        Shift(4)["Length"] = 24;
+        WaitFor(() => Shown("SchedulingFoundStackLayout"), "found", 40);
+        Assert.Equal("Reserved", (string)Shift(4)["Status"]);
+    }
+
+    [Fact]
     public void ExitWhileLookingForAnotherShiftStaysOnTheMainMenu()
     {
         ReachAFoundShift("Double Shift (16 hours)");
@@ -156,17 +181,20 @@ public class MainPageTests : AppTest
         Assert.Equal("Out of town", (string)Server.Data["SchedulingReasons"][0]["Reason"]);
     }
 
-    [Fact]
-    public void OtherReasonSendsItsText()
+    [Theory]
+    [InlineData("Car broke down", "Other - Car broke down")]
+    [InlineData("Café closed\nno bus", "Other - Caf%C3%A9 closed%0Ano bus")]
+    public void OtherReasonSendsItsText(string text, string kept)
     {
         Start("OP101");
         WaitFor(() => Shown("SchedulingStartStackLayout"), "scheduling start");
         Phone.Tap("No");
         Phone.Check("Other");
-        Phone.Type("OtherEntry", "Car broke down");
+        Phone.Type("OtherEntry", text);
         Phone.Tap("Send");
         WaitForAlert("Feedback Sent");
-        Assert.Equal("Other - Car broke down", (string)Server.Data["SchedulingReasons"][0]["Reason"]);
+        Assert.Equal(kept, (string)Server.Data["SchedulingReasons"][0]["Reason"]);
+        Assert.Equal("Other - " + text, Uri.UnescapeDataString(kept));
     }
 
     [Fact]
