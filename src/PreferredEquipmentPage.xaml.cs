@@ -78,10 +78,9 @@ public partial class PreferredEquipmentPage : ContentPage
                 equipmentID = rn[0].Barcode;
                 if (rn[0].Picture != null)
                 {
-                    // The stream is captured once, so the factory returns the same instance each
-                    // time it is called.
-                    Stream stream = new MemoryStream(rn[0].Picture);
-                    EquipmentPicture.Source = ImageSource.FromStream(() => stream);
+                    // The factory makes a new stream over the picture each time it is called.
+                    byte[] picture = rn[0].Picture;
+                    EquipmentPicture.Source = ImageSource.FromStream(() => new MemoryStream(picture));
                 }
                 else
                 {
@@ -100,70 +99,85 @@ public partial class PreferredEquipmentPage : ContentPage
     }
     public async void GetIsClockedIn()
     {
-        var requestMessage = new HttpRequestMessage();
-        requestMessage.RequestUri = new Uri("https://fieldcrew.example/appdata.aspx?ufds87ojsdan=YOUR_ACCESS_TOKEN");
-        requestMessage.Method = HttpMethod.Get;//get associated values
-        requestMessage.Headers.Add("Type", "IsClockedIn");
-        requestMessage.Headers.Add("Key", "YOUR_API_KEY");
-        requestMessage.Headers.Add("ID", App.OperatorUnique);
-        
-        var client = new HttpClient();
-        var response = await client.SendAsync(requestMessage);
-        var resulto = await response.Content.ReadAsStringAsync();
-        
-        // Only the exact reply "False" counts as clocked out; any other body, including an error
-        // page, shows clocked in.
-        if(resulto == "False")
+        try
         {
-            ClockInStatusLabel.Text = "Currently Clocked Out ❌";
-            ClockInStatusLabel.TextColor = Color.FromArgb("#A30000");
+            var requestMessage = new HttpRequestMessage();
+            requestMessage.RequestUri = new Uri("https://fieldcrew.example/appdata.aspx?ufds87ojsdan=YOUR_ACCESS_TOKEN");
+            requestMessage.Method = HttpMethod.Get;//get associated values
+            requestMessage.Headers.Add("Type", "IsClockedIn");
+            requestMessage.Headers.Add("Key", "YOUR_API_KEY");
+            requestMessage.Headers.Add("ID", App.OperatorUnique);
+        
+            var client = new HttpClient();
+            var response = await client.SendAsync(requestMessage);
+            response.EnsureSuccessStatusCode();
+            var resulto = await response.Content.ReadAsStringAsync();
+        
+            // Only the exact reply "False" counts as clocked out; any other body shows clocked in. An
+            // error status or a failed request leaves the status blank.
+            if(resulto == "False")
+            {
+                ClockInStatusLabel.Text = "Currently Clocked Out ❌";
+                ClockInStatusLabel.TextColor = Color.FromArgb("#A30000");
+            }
+            else
+            {
+                ClockInStatusLabel.Text = "Currently Clocked In ✅";
+                ClockInStatusLabel.TextColor = Color.FromArgb("#006F13");
+            }
         }
-        else
+        catch (Exception ex)
         {
-            ClockInStatusLabel.Text = "Currently Clocked In ✅";
-            ClockInStatusLabel.TextColor = Color.FromArgb("#006F13");
+            ex.ToString();
         }
     }
 
     public async void GetInfo()
     {
-        var requestMessage = new HttpRequestMessage();
-        requestMessage.RequestUri = new Uri("https://fieldcrew.example/appdata.aspx?ufds87ojsdan=YOUR_ACCESS_TOKEN");
-        requestMessage.Method = HttpMethod.Get;//get associated values
-        requestMessage.Headers.Add("Type", "GetCrew");
-        requestMessage.Headers.Add("Key", "YOUR_API_KEY");
-        requestMessage.Headers.Add("ID", App.OperatorUnique);
-
-        var client = new HttpClient();
-        var response = await client.SendAsync(requestMessage);
-
-        var ResResult = await response.Content.ReadAsStringAsync();
-        List<PreferredInfoClass> wpInfo = JsonConvert.DeserializeObject<List<PreferredInfoClass>>(ResResult);
-
-        // BusLabel is not set on this path, so it keeps the text set in GetPreferredInfo or stays
-        // blank.
-        if (wpInfo.Count == 0)
+        try
         {
+            var requestMessage = new HttpRequestMessage();
+            requestMessage.RequestUri = new Uri("https://fieldcrew.example/appdata.aspx?ufds87ojsdan=YOUR_ACCESS_TOKEN");
+            requestMessage.Method = HttpMethod.Get;//get associated values
+            requestMessage.Headers.Add("Type", "GetCrew");
+            requestMessage.Headers.Add("Key", "YOUR_API_KEY");
+            requestMessage.Headers.Add("ID", App.OperatorUnique);
 
-            CrewLabel.Text = $"No Crew Assigned";
-            CrewLabel.TextColor = Color.FromArgb("#A30000");
-            ForemanLabel.Text = $"No Foreman Assigned";
-            ForemanLabel.TextColor = Color.FromArgb("#A30000");
-            CodeLabel.Text = $"No Equipment Assigned";
-            CodeLabel.TextColor = Color.FromArgb("#A30000");
+            var client = new HttpClient();
+            var response = await client.SendAsync(requestMessage);
+
+            var ResResult = await response.Content.ReadAsStringAsync();
+            List<PreferredInfoClass> wpInfo = JsonConvert.DeserializeObject<List<PreferredInfoClass>>(ResResult);
+
+            // BusLabel is not set on this path, so it keeps the text set in GetPreferredInfo or stays
+            // blank.
+            if (wpInfo.Count == 0)
+            {
+
+                CrewLabel.Text = $"No Crew Assigned";
+                CrewLabel.TextColor = Color.FromArgb("#A30000");
+                ForemanLabel.Text = $"No Foreman Assigned";
+                ForemanLabel.TextColor = Color.FromArgb("#A30000");
+                CodeLabel.Text = $"No Equipment Assigned";
+                CodeLabel.TextColor = Color.FromArgb("#A30000");
+            }
+            else
+            {
+                CrewLabel.Text = $"{wpInfo[0].Info}";
+                CrewLabel.TextColor = Color.FromArgb("#006F13");
+                BusLabel.Text = $"{wpInfo[0].ClockInNotes}";
+                BusLabel.TextColor = Color.FromArgb("#006F13");
+                CodeLabel.Text = $"{wpInfo[0].TabletCode}";
+                CodeLabel.TextColor = Color.FromArgb("#006F13");
+                ForemanLabel.Text = $"{wpInfo[0].ForemanName}";
+                ForemanLabel.TextColor = Color.FromArgb("#006F13");
+                // Stored for CallForemanButton_Clicked; it stays empty when no crew is returned.
+                foremanPhone = $"{wpInfo[0].ForemanPhone}";
+            }
         }
-        else
+        catch (Exception ex)
         {
-            CrewLabel.Text = $"{wpInfo[0].Info}";
-            CrewLabel.TextColor = Color.FromArgb("#006F13");
-            BusLabel.Text = $"{wpInfo[0].ClockInNotes}";
-            BusLabel.TextColor = Color.FromArgb("#006F13");
-            CodeLabel.Text = $"{wpInfo[0].TabletCode}";
-            CodeLabel.TextColor = Color.FromArgb("#006F13");
-            ForemanLabel.Text = $"{wpInfo[0].ForemanName}";
-            ForemanLabel.TextColor = Color.FromArgb("#006F13");
-            // Stored for CallForemanButton_Clicked; it stays empty when no crew is returned.
-            foremanPhone = $"{wpInfo[0].ForemanPhone}";
+            ex.ToString();
         }
     }
 

@@ -36,6 +36,29 @@ public class InfoPagesTests : AppTest
     }
 
     [Fact]
+    public void EquipmentStatusWithAFailedRequestShowsNoStatusAndKeepsRunning()
+    {
+        ClosePool();
+        Start("OP101");
+        WaitFor(() => Shown("OriginalStackLayout") && Shown("ClockInButton"), "main menu");
+        SetNetwork(false);
+        Phone.Tap("Equipment Status");
+        WaitFor(() => Phone.CurrentPage is PreferredEquipmentPage && !Shown("ActInd"), "the page");
+        Phone.Settle();
+        Assert.Null(Text("ClockInStatusLabel"));
+        Phone.Dispose();
+
+        SetNetwork(true);
+        Operator("OP101")["ClockedIn"] = null;
+        Operator("OP101")["Crew"] = "Crew 4 - Runway 16R";
+        OpenFromMenu("OP101", "Equipment Status");
+        WaitFor(() => Text("PreferredEquipmentLabel") == "Oshkosh HT Broom BR-204", "equipment");
+        Phone.Settle();
+        Assert.Null(Text("ClockInStatusLabel"));
+        Assert.Null(Text("CrewLabel"));
+    }
+
+    [Fact]
     public void HeartSendsTheLikeAndTheServerKeepsIt()
     {
         OpenFromMenu("OP101", "Equipment Status");
