@@ -12,7 +12,7 @@ public partial class EquipmentMatrix : ContentPage
 
 	/// <summary>
 	/// One row per ExpClass kind: its value, and an Experienced and a Certified button that send the
-	/// change and show the new value.
+	/// change and show the new value once the service has taken it.
 	/// </summary>
 	private async void GetExperience()
 	{
@@ -28,13 +28,19 @@ public partial class EquipmentMatrix : ContentPage
 		}
 	}
 
-	private static Button MatrixButton(string kind, string text, bool isCert, Label label)
+	private Button MatrixButton(string kind, string text, bool isCert, Label label)
 	{
 		Button button = new Button { Text = text, AutomationId = kind + text };
-		button.Clicked += (s, e) =>
+		button.Clicked += async (s, e) =>
 		{
-			ExpClass.UpdateExperience(kind, isCert);
-			label.Text = kind + ": " + text;
+			if (await ExpClass.UpdateExperience(kind, isCert))
+			{
+				label.Text = kind + ": " + text;
+			}
+			else
+			{
+				await DisplayAlert("Not Saved", "Your " + kind + " experience was not saved. Please try again.", "Ok");
+			}
 		};
 		return button;
 	}

@@ -43,10 +43,10 @@ class ExpClass
     }
 
     /// <summary>
-    /// The caller cannot await this. Any exception inside the try is caught here and never reaches
-    /// the caller.
+    /// True when the service took the change. Any exception inside the try is caught here and
+    /// comes back as false.
     /// </summary>
-    public async static void UpdateExperience(string expType, bool isCert)
+    public async static Task<bool> UpdateExperience(string expType, bool isCert)
     {
         try
         {
@@ -64,10 +64,11 @@ class ExpClass
             var content = response.Content;
 
             var contents = response.Content.ReadAsStringAsync().Result;
+            return response.IsSuccessStatusCode;
         }
         catch (Exception exc)
         {
-
+            return false;
         }
     }
 }

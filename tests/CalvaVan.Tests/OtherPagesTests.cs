@@ -20,6 +20,11 @@ public class OtherPagesTests : AppTest
         Assert.Equal("Broom: Certified", Labels()[1]);
         Phone.Tap("MelterExperienced");
         WaitFor(() => (string)Operator("OP102")["Experience"]["Melter"] == "Experienced", "Melter experienced on the server");
+        SetNetwork(false);
+        Phone.Tap("DozerCertified");
+        WaitForAlert("Not Saved");
+        Assert.Equal("Dozer: ", Labels()[5]);
+        SetNetwork(true);
         Phone.Dispose();
 
         Start("OP101");
