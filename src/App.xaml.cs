@@ -45,6 +45,11 @@ namespace CalvaVan {
                 _ = new GetLocationService().Run(app.locationCts.Token);
             });
             WeakReferenceMessenger.Default.Register<App, StopServiceMessage>(this, (app, m) => app.locationCts?.Cancel());
+            // The service ends with the app; one that was on when the app last closed runs again.
+            if (Preferences.Get("LocationServiceRunning", false))
+            {
+                WeakReferenceMessenger.Default.Send(new StartServiceMessage());
+            }
         }
 
         protected override Window CreateWindow(IActivationState activationState)

@@ -1,5 +1,6 @@
 using CommunityToolkit.Mvvm.Messaging;
 using Microsoft.Maui.Devices.Sensors;
+using System.Globalization;
 
 namespace CalvaVan.Classes
 {
@@ -32,8 +33,8 @@ namespace CalvaVan.Classes
             else
             {
 
-                // The preference flag persists across launches, so a stale true from an earlier
-                // run stops the service from being restarted.
+                // The preference flag persists across launches; while it is true the app's start
+                // runs the service again, so it is not started twice.
                 if (!Preferences.Get("LocationServiceRunning", false))
                 {
                     StartService();
@@ -53,12 +54,12 @@ namespace CalvaVan.Classes
                     lastTimeStamp = e.Location.Timestamp.ToLocalTime();
                     Console.WriteLine($" {e.Location.Latitude}, {e.Location.Longitude} , {e.Location.Timestamp.TimeOfDay}");
 
-                    string lat = e.Location.Latitude.ToString();
-                    string lon = e.Location.Longitude.ToString();
-                    string speed = e.Location.Speed.ToString();
+                    string lat = e.Location.Latitude.ToString(CultureInfo.InvariantCulture);
+                    string lon = e.Location.Longitude.ToString(CultureInfo.InvariantCulture);
+                    string speed = e.Location.Speed?.ToString(CultureInfo.InvariantCulture);
                     // Sent as local time in 12-hour form, e.g. 01/05/2024 03:07:09 PM; the server
                     // parses this exact shape.
-                    string positionTimeStamp = e.Location.Timestamp.ToLocalTime().ToString("MM/dd/yyyy hh:mm:ss tt");
+                    string positionTimeStamp = e.Location.Timestamp.ToLocalTime().ToString("MM/dd/yyyy hh:mm:ss tt", CultureInfo.InvariantCulture);
                     // Not awaited, so a send failure never reaches this handler's catch.
                     BackgroundLocation.SendLocation(lat, lon, speed, positionTimeStamp);
 

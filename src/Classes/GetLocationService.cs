@@ -1,5 +1,6 @@
 using CommunityToolkit.Mvvm.Messaging;
 using Microsoft.Maui.Devices.Sensors;
+using System.Globalization;
 
 namespace CalvaVan.Classes
 {
@@ -18,20 +19,19 @@ namespace CalvaVan.Classes
                 while (!stopping)
                 {
 
-                    // Checked only once per pass, so cancelling can take up to a full minute plus
-                    // the fix time to take effect.
+                    // Checked once per pass; the wait and the fix below end as soon as it is cancelled.
                     token.ThrowIfCancellationRequested();
 
                     try
                     {
 
-                        await Task.Delay(60000);
-                        Location location = await Geolocation.GetLocationAsync(new GeolocationRequest(GeolocationAccuracy.High));
+                        await Task.Delay(60000, token);
+                        Location location = await Geolocation.GetLocationAsync(new GeolocationRequest(GeolocationAccuracy.High), token);
                         if (location != null)
                         {
-                            // Speed is forced to zero so Speed.Value below never throws on a
-                            // missing reading.
-                            location.Speed = 0;
+                            // A missing speed reading is set to zero so Speed.Value below never
+                            // throws.
+                            location.Speed ??= 0;
                             // Send the message to the ViewModel
                             LocationMessage message = new LocationMessage
                             {
@@ -42,19 +42,19 @@ namespace CalvaVan.Classes
                             };
 
 
-                            string lat = message.Latitude.ToString();
-                            string lon = message.Longitude.ToString();
+                            string lat = message.Latitude.ToString(CultureInfo.InvariantCulture);
+                            string lon = message.Longitude.ToString(CultureInfo.InvariantCulture);
                             // Speed is sent with four decimals here, e.g. 0.0000, unlike the iOS
                             // path.
-                            string speed = message.Speed.ToString("N4");
-                            string positionTimeStamp = message.TimeStamp.ToLocalTime().ToString("MM/dd/yyyy hh:mm:ss tt");
+                            string speed = message.Speed.ToString("N4", CultureInfo.InvariantCulture);
+                            string positionTimeStamp = message.TimeStamp.ToLocalTime().ToString("MM/dd/yyyy hh:mm:ss tt", CultureInfo.InvariantCulture);
                             // Not awaited, so send failures are not caught by the catch below.
                             BackgroundLocation.SendLocation(lat, lon, speed, positionTimeStamp);
 
                             WeakReferenceMessenger.Default.Send(message);
                         }
                     }
-                    catch (Exception ex)
+                    catch (Exception ex) when (!token.IsCancellationRequested)
                     {
                         // Send the error message to the ViewModel
                         LocationErrorMessage message = new LocationErrorMessage();

@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Net.Http;
 using System.Threading.Tasks;
 
@@ -35,9 +36,8 @@ namespace CalvaVan.Classes
             request.Headers.Add("Type", "GetScheduledClockIns");
             request.Headers.Add("Key", "YOUR_API_KEY");
             // The "htt" format keeps only the date and the hour, so minutes are dropped: 14:45 on
-            // 5 March 2024 gives "2024/03/05 2PM". The slashes and AM/PM designator follow the
-            // current culture, so output can differ per device.
-            string timeString = time.ToString("yyyy/MM/dd htt");
+            // 5 March 2024 gives "2024/03/05 2PM", on every device whatever its culture.
+            string timeString = time.ToString("yyyy/MM/dd htt", CultureInfo.InvariantCulture);
             request.Headers.Add("timeString", timeString);
 
             HttpClient client = new HttpClient();
@@ -60,7 +60,7 @@ namespace CalvaVan.Classes
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "GetScheduledClockInsLocation");
             request.Headers.Add("Key", "YOUR_API_KEY");
-            string timeString = time.ToString("yyyy/MM/dd htt");
+            string timeString = time.ToString("yyyy/MM/dd htt", CultureInfo.InvariantCulture);
             request.Headers.Add("timeString", timeString);
             request.Headers.Add("locationID", locationID);
             HttpClient client = new HttpClient();
@@ -79,7 +79,7 @@ namespace CalvaVan.Classes
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "GetWhoIsOnSchedule");
             request.Headers.Add("Key", "YOUR_API_KEY");
-            string timeString = time.ToString("yyyy/MM/dd htt");
+            string timeString = time.ToString("yyyy/MM/dd htt", CultureInfo.InvariantCulture);
             request.Headers.Add("timeString", timeString);
 
             HttpClient client = new HttpClient();
@@ -95,7 +95,7 @@ namespace CalvaVan.Classes
             request.Method = HttpMethod.Get;
             request.Headers.Add("Type", "GetWhoIsOnScheduleLocation");
             request.Headers.Add("Key", "YOUR_API_KEY");
-            string timeString = time.ToString("yyyy/MM/dd htt");
+            string timeString = time.ToString("yyyy/MM/dd htt", CultureInfo.InvariantCulture);
             request.Headers.Add("timeString", timeString);
             request.Headers.Add("locationID", locationID);
 

@@ -1,5 +1,6 @@
 // Part of the phone stand-in: the device services (MAUI Essentials) that the app calls, with only
 // the members it uses; the rest of each interface throws NotSupportedException.
+using System.Globalization;
 using System.Reflection;
 using Microsoft.Maui.ApplicationModel.Communication;
 using Microsoft.Maui.Controls.Internals;
@@ -87,13 +88,14 @@ public class PhoneDeviceInfo : IDeviceInfo
 
 public class PhoneGeolocation : IGeolocation
 {
-    /// <summary>Where the phone is: the setting PHONE_LOCATION ("lat,lon"), else the airport.</summary>
+    /// <summary>Where the phone is and how fast it moves: the setting PHONE_LOCATION ("lat,lon" or
+    /// "lat,lon,speed" in m/s), else standing at the airport.</summary>
     public static string Position = Environment.GetEnvironmentVariable("PHONE_LOCATION") ?? "39.8561,-104.6737";
 
     public Task<Location> GetLocationAsync(GeolocationRequest request, CancellationToken cancelToken)
     {
-        string[] parts = Position.Split(',');
-        return Task.FromResult(new Location(double.Parse(parts[0]), double.Parse(parts[1]), DateTimeOffset.Now));
+        double[] parts = Position.Split(',').Select(p => double.Parse(p, CultureInfo.InvariantCulture)).ToArray();
+        return Task.FromResult(new Location(parts[0], parts[1], DateTimeOffset.Now) { Speed = parts.Length > 2 ? parts[2] : null });
     }
 
     public Task<Location> GetLastKnownLocationAsync() => GetLocationAsync(null, default);

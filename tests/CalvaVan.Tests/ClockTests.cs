@@ -1,3 +1,5 @@
+using CalvaVan.Classes;
+using CommunityToolkit.Mvvm.Messaging;
 using Phone;
 using Xunit;
 
@@ -8,6 +10,7 @@ public class ClockTests : AppTest
     [Fact]
     public void ClockInSendsTheLocation_StartsTheServiceThatReportsItEveryMinute()
     {
+        PhoneGeolocation.Position = "39.8561,-104.6737,12.5";
         OpenFromMenu("OP101", "Clock In");
         WaitForPage("Request Clock In");
         Phone.Tap("Request Clock In");
@@ -22,7 +25,19 @@ public class ClockTests : AppTest
 
         WaitFor(() => Server.Data["Locations"] != null, "a location sent", 75);
         Assert.Equal("OP101", (string)Server.Data["Locations"][0]["OperatorID"]);
-        Assert.StartsWith("39.8561~-104.6737~0.0000~", (string)Server.Data["Locations"][0]["Data"]);
+        Assert.StartsWith("39.8561~-104.6737~12.5000~", (string)Server.Data["Locations"][0]["Data"]);
+    }
+
+    [Fact]
+    public void AStartWhileTheServiceWasOnRunsItAgain()
+    {
+        object recipient = new object();
+        bool started = false;
+        WeakReferenceMessenger.Default.Register<StartServiceMessage>(recipient, (r, m) => started = true);
+        PhonePreferences.Store["LocationServiceRunning"] = true;
+        Start("OP101");
+        WeakReferenceMessenger.Default.UnregisterAll(recipient);
+        Assert.True(started);
     }
 
     [Fact]
