@@ -13,6 +13,10 @@ public partial class ProfilePage : ContentPage
 	private async void GetProfile()
 	{
 		ProfileClass p = await ProfileClass.GetProfile();
+		if (p == null)
+		{
+			return;
+		}
 		NameLabel.Text = p.Name;
 		AddressLabel.Text = p.Address;
 		CityLabel.Text = p.City;

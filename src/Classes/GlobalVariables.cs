@@ -452,7 +452,7 @@ namespace CalvaVan.Classes
             var webresp = await Profile.SendAsync(_self);
             var result = webresp.Content;
             var resp = webresp.Content.ReadAsStringAsync().Result;
-            return JsonConvert.DeserializeObject<List<ProfileClass>>(await result.ReadAsStringAsync())[0];
+            return JsonConvert.DeserializeObject<List<ProfileClass>>(await result.ReadAsStringAsync())?.FirstOrDefault();
         }
     }
 
