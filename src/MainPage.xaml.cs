@@ -26,14 +26,21 @@ namespace CalvaVan
 
 		private async void CheckSchedulingStatus()
 		{
-			string status = await OperatorClass.CheckUserIDSchStatus(App.OperatorUnique);
-			if (status == "Pending")
+			try
 			{
-				ShowOnly(SchedulingStartStackLayout, 1);
+				string status = await OperatorClass.CheckUserIDSchStatus(App.OperatorUnique);
+				if (status == "Pending")
+				{
+					ShowOnly(SchedulingStartStackLayout, 1);
+				}
+				else if (status == "Accepted")
+				{
+					ShowSchedulingAccepted();
+				}
 			}
-			else if (status == "Accepted")
+			catch (Exception ex)
 			{
-				ShowSchedulingAccepted();
+				ex.ToString();
 			}
 		}
 
@@ -124,16 +131,23 @@ namespace CalvaVan
 
 		public async void SetClockInOutButtons()
 		{
-			bool flag = await OperatorClass.IsClockedOut();
-			if (flag)
+			try
 			{
-				ClockInButton.IsVisible = true;
-				ClockOutButton.IsVisible = false;
+				bool flag = await OperatorClass.IsClockedOut();
+				if (flag)
+				{
+					ClockInButton.IsVisible = true;
+					ClockOutButton.IsVisible = false;
+				}
+				else
+				{
+					ClockInButton.IsVisible = false;
+					ClockOutButton.IsVisible = true;
+				}
 			}
-			else
+			catch (Exception ex)
 			{
-				ClockInButton.IsVisible = false;
-				ClockOutButton.IsVisible = true;
+				ex.ToString();
 			}
 		}
 
@@ -323,19 +337,26 @@ namespace CalvaVan
 
 		private async void CheckRenewalMonth()
 		{
-			HttpRequestMessage request = new HttpRequestMessage();
-			request.RequestUri = new Uri("https://snowhub.example/appdata.aspx?access=YOUR_ACCESS_TOKEN");
-			request.Method = HttpMethod.Get;
-			request.Headers.Add("Type", "GetBadgeRenewalMonth");
-			request.Headers.Add("Key", "YOUR_API_KEY");
-			request.Headers.Add("ID", App.OperatorUnique);
-			HttpClient client = new HttpClient();
-			HttpResponseMessage response = await client.SendAsync(request);
-			string month = await response.Content.ReadAsStringAsync();
-			bool flag = month == DateTime.Now.Month.ToString();
-			if (flag)
+			try
 			{
-				await DisplayAlert("Badge Renewal", "Your badge must be renewed this month! ", "Ok");
+				HttpRequestMessage request = new HttpRequestMessage();
+				request.RequestUri = new Uri("https://snowhub.example/appdata.aspx?access=YOUR_ACCESS_TOKEN");
+				request.Method = HttpMethod.Get;
+				request.Headers.Add("Type", "GetBadgeRenewalMonth");
+				request.Headers.Add("Key", "YOUR_API_KEY");
+				request.Headers.Add("ID", App.OperatorUnique);
+				HttpClient client = new HttpClient();
+				HttpResponseMessage response = await client.SendAsync(request);
+				string month = await response.Content.ReadAsStringAsync();
+				bool flag = month == DateTime.Now.Month.ToString();
+				if (flag)
+				{
+					await DisplayAlert("Badge Renewal", "Your badge must be renewed this month! ", "Ok");
+				}
+			}
+			catch (Exception ex)
+			{
+				ex.ToString();
 			}
 		}
 
@@ -370,7 +391,15 @@ namespace CalvaVan
 		private async void RequestShift(int length)
 		{
 			findSchCts = new CancellationTokenSource();
-			string schAttempt = await ScheduleClass.ReserveShift(length, App.OperatorUnique);
+			string schAttempt = "";
+			try
+			{
+				schAttempt = await ScheduleClass.ReserveShift(length, App.OperatorUnique);
+			}
+			catch (Exception)
+			{
+				Console.WriteLine("Reservation failed, trying again");
+			}
 			bool flag = schAttempt != "Ok";
 			if (flag)
 			{
@@ -409,7 +438,15 @@ namespace CalvaVan
 		private async void RequestNewShift(string reason)
 		{
 			findSchCts = new CancellationTokenSource();
-			string schAttempt = await ScheduleClass.ReserveNewShift(reason, App.OperatorUnique);
+			string schAttempt = "";
+			try
+			{
+				schAttempt = await ScheduleClass.ReserveNewShift(reason, App.OperatorUnique);
+			}
+			catch (Exception)
+			{
+				Console.WriteLine("Reservation failed, trying again");
+			}
 			bool flag = schAttempt != "Ok";
 			if (flag)
 			{

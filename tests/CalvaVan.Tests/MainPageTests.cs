@@ -55,12 +55,16 @@ public class MainPageTests : AppTest
         }
     }
 
-    [Fact]
-    public void VersionCheckThatFailsAlertsAndStaysOnTheMainPage()
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void VersionCheckThatFailsAlertsAndStaysOnTheMainPage(bool networkUp)
     {
         Operator("OP101")["Experience"] = null;
+        SetNetwork(networkUp);
         Start("OP101");
         WaitForAlert("Error: Error Checking Version");
+        Phone.Settle();
         Assert.IsType<MainPage>(Phone.CurrentPage);
     }
 
@@ -136,9 +140,9 @@ public class MainPageTests : AppTest
         Start("OP101");
         WaitFor(() => Shown("SchedulingStartStackLayout"), "scheduling start");
         Phone.Tap("Yes");
+        SetNetwork(false);
         Phone.Tap("24 Hour Shift");
         WaitFor(() => Shown("SchedulingWaitingStackLayout"), "waiting");
-        SetNetwork(false);
         Thread.Sleep(33000);
         SetNetwork(true);
         Shift(4)["Length"] = 24;
