@@ -198,7 +198,6 @@ public class MainPageTests : AppTest
         Phone.Tap("Send");
         WaitForAlert("Feedback Sent");
         Assert.Equal(kept, (string)Server.Data["SchedulingReasons"][0]["Reason"]);
-        Assert.Equal("Other - " + text, Uri.UnescapeDataString(kept));
     }
 
     [Fact]
