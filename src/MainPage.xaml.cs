@@ -133,8 +133,7 @@ namespace CalvaVan
 		{
 			try
 			{
-				bool flag = await OperatorClass.IsClockedOut();
-				if (flag)
+				if (await OperatorClass.IsClockedOut())
 				{
 					ClockInButton.IsVisible = true;
 					ClockOutButton.IsVisible = false;
@@ -164,7 +163,7 @@ namespace CalvaVan
 					}, this);
 					await Navigation.PopAsync(true);
 				}
-				else if (!(s == "Current"))
+				else if (s != "Current")
 				{
 					if (s == "UpdateProfilePic")
 					{
@@ -258,8 +257,7 @@ namespace CalvaVan
 		private async void ForemanAccessButtonClicked(object sender, EventArgs e)
 		{
 			string password = await OperatorClass.GetForemanPassword();
-			bool b = App.ForemanAccessPassword == password;
-			if (b)
+			if (App.ForemanAccessPassword == password)
 			{
 				await Navigation.PushAsync(new ForemanAccessPage
 				{
@@ -268,8 +266,7 @@ namespace CalvaVan
 			}
 			else
 			{
-				bool b2 = password == await DisplayPromptAsync("Enter Foreman Password", "Enter the foreman password to access this page.", "Submit", "Cancel", "Enter Foreman Password", -1, null, "");
-				if (b2)
+				if (password == await DisplayPromptAsync("Enter Foreman Password", "Enter the foreman password to access this page.", "Submit", "Cancel", "Enter Foreman Password"))
 				{
 					App.ForemanAccessPasswordSave = password;
 					App.ForemanAccessPassword = password;
@@ -317,9 +314,7 @@ namespace CalvaVan
 				request.Headers.Add("Phone", App.UserPhone);
 				HttpClient client = new HttpClient();
 				HttpResponseMessage response = await client.SendAsync(request);
-				HttpContent content = response.Content;
-				_ = response.Content.ReadAsStringAsync().Result;
-				string s = await content.ReadAsStringAsync();
+				string s = await response.Content.ReadAsStringAsync();
 				if (response.IsSuccessStatusCode)
 				{
 					return s;
@@ -348,8 +343,7 @@ namespace CalvaVan
 				HttpClient client = new HttpClient();
 				HttpResponseMessage response = await client.SendAsync(request);
 				string month = await response.Content.ReadAsStringAsync();
-				bool flag = month == DateTime.Now.Month.ToString();
-				if (flag)
+				if (month == DateTime.Now.Month.ToString())
 				{
 					await DisplayAlert("Badge Renewal", "Your badge must be renewed this month! ", "Ok");
 				}
@@ -400,13 +394,11 @@ namespace CalvaVan
 			{
 				Console.WriteLine("Reservation failed, trying again");
 			}
-			bool flag = schAttempt != "Ok";
-			if (flag)
+			if (schAttempt != "Ok")
 			{
 				while (schAttempt != "Ok")
 				{
-					bool flag2 = findSchCts.Token.IsCancellationRequested;
-					if (flag2)
+					if (findSchCts.Token.IsCancellationRequested)
 					{
 						Console.WriteLine("Task was cancelled");
 						return;
@@ -447,13 +439,11 @@ namespace CalvaVan
 			{
 				Console.WriteLine("Reservation failed, trying again");
 			}
-			bool flag = schAttempt != "Ok";
-			if (flag)
+			if (schAttempt != "Ok")
 			{
 				while (schAttempt != "Ok")
 				{
-					bool flag2 = findSchCts.Token.IsCancellationRequested;
-					if (flag2)
+					if (findSchCts.Token.IsCancellationRequested)
 					{
 						Console.WriteLine("Task was cancelled");
 						return;
@@ -503,15 +493,12 @@ namespace CalvaVan
 		{
 			SendReasonActInd.IsVisible = true;
 			SendReasonActInd.IsRunning = true;
-			bool flag = cannotMakeItReason != "";
-			if (flag)
+			if (cannotMakeItReason != "")
 			{
 				string actual = "";
-				bool flag2 = OtherRB.IsChecked;
-				if (flag2)
+				if (OtherRB.IsChecked)
 				{
-					bool flag3 = OtherEntry.Text == null || OtherEntry.Text == "";
-					if (flag3)
+					if (OtherEntry.Text == null || OtherEntry.Text == "")
 					{
 						await DisplayAlert("Other Reason", "Please let us know the reason you can't make it in the textbox", "Ok");
 						SendReasonActInd.IsVisible = false;
@@ -525,9 +512,8 @@ namespace CalvaVan
 					actual = cannotMakeItReason;
 				}
 				string response = await SendSchedulingReason(actual, App.OperatorUnique);
-				string[] responses = response.Split("~", StringSplitOptions.None);
-				bool flag4 = responses[0] == "Ok";
-				if (flag4)
+				string[] responses = response.Split("~");
+				if (responses[0] == "Ok")
 				{
 					await DisplayAlert("Feedback Sent", responses[responses.Length - 1], "Ok");
 					ShowOriginal();
@@ -575,29 +561,27 @@ namespace CalvaVan
 
 		private async void AcceptShiftButton_Clicked(object sender, EventArgs e)
 		{
-			string str = await ScheduleClass.SetSchedulePoolAccepted(App.OperatorUnique);
-			bool flag = str == "Ok";
-			if (flag)
+			string reply = await ScheduleClass.SetSchedulePoolAccepted(App.OperatorUnique);
+			if (reply == "Ok")
 			{
 				ShowSchedulingAccepted();
 			}
 			else
 			{
-				await DisplayAlert(str.Split('~', StringSplitOptions.None)[0], str.Split('~', StringSplitOptions.None)[1], "Ok");
+				await DisplayAlert(reply.Split('~')[0], reply.Split('~')[1], "Ok");
 			}
 		}
 
 		private async void DenyShiftButton_Clicked(object sender, EventArgs e)
 		{
-			string str = await ScheduleClass.OperatorDeniedPool(App.OperatorUnique);
-			bool flag = str == "Ok";
-			if (flag)
+			string reply = await ScheduleClass.OperatorDeniedPool(App.OperatorUnique);
+			if (reply == "Ok")
 			{
 				ShowSchedulingNewShift();
 			}
 			else
 			{
-				await DisplayAlert(str.Split('~', StringSplitOptions.None)[0], str.Split('~', StringSplitOptions.None)[1], "Ok");
+				await DisplayAlert(reply.Split('~')[0], reply.Split('~')[1], "Ok");
 			}
 		}
 
@@ -616,22 +600,17 @@ namespace CalvaVan
 
 		private async void SendDenyButton_Clicked(object sender, EventArgs e)
 		{
-			bool isChecked = CannotHoursRB.IsChecked;
-			if (isChecked)
+			if (CannotHoursRB.IsChecked)
 			{
 				RequestNewShift("hours");
 			}
+			else if (CannotRunRB.IsChecked)
+			{
+				RequestNewShift("machine");
+			}
 			else
 			{
-				bool isChecked2 = CannotRunRB.IsChecked;
-				if (isChecked2)
-				{
-					RequestNewShift("machine");
-				}
-				else
-				{
-					await DisplayAlert("Alert", "Please select an option why that last shift did not work", "Ok");
-				}
+				await DisplayAlert("Alert", "Please select an option why that last shift did not work", "Ok");
 			}
 		}
 
