@@ -33,11 +33,8 @@ class ExpClass
 
 
         var response = await client.SendAsync(request);
-        var content = response.Content;
 
-        var contents = response.Content.ReadAsStringAsync().Result;
-
-        var resultObject = Newtonsoft.Json.JsonConvert.DeserializeObject<ExpClass>(await content.ReadAsStringAsync());
+        var resultObject = Newtonsoft.Json.JsonConvert.DeserializeObject<ExpClass>(await response.Content.ReadAsStringAsync());
 
         return resultObject;
     }
@@ -61,9 +58,6 @@ class ExpClass
             request.Headers.Add("expType", expType);
             HttpClient client = new HttpClient();
             var response = await client.SendAsync(request);
-            var content = response.Content;
-
-            var contents = response.Content.ReadAsStringAsync().Result;
             return response.IsSuccessStatusCode;
         }
         catch (Exception exc)

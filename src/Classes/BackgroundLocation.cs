@@ -124,7 +124,6 @@ namespace CalvaVan.Classes
 
             HttpClient client = new HttpClient();
             var response = await client.SendAsync(claimRequest);
-            var stuff = response.Content;
             return response.Content.ReadAsStringAsync().Result;
         }
 

@@ -25,11 +25,8 @@ namespace CalvaVan.Classes
 
             HttpClient client = new HttpClient();
             var response = await client.SendAsync(claimRequest);
-            var stuff = response.Content;
-            var results = response.Content.ReadAsStringAsync().Result;
 
-            // Reads the same content a second time; this is the value actually returned.
-            return await stuff.ReadAsStringAsync();
+            return await response.Content.ReadAsStringAsync();
 
         }
 

@@ -19,7 +19,6 @@ namespace CalvaVan.Classes
 
             HttpClient client = new HttpClient();
             var response = await client.SendAsync(claimRequest);
-            var stuff = response.Content;
             string results = await response.Content.ReadAsStringAsync();
 
             return JsonConvert.DeserializeObject<List<string>>(results);

@@ -28,7 +28,6 @@ namespace CalvaVan.Classes
 
             HttpClient client = new HttpClient();
             var response = await client.SendAsync(claimRequest);
-            var stuff = response.Content;
             string results = await response.Content.ReadAsStringAsync();
 
             // Deserializing "null" yields a null list, so callers must check before iterating.
@@ -49,7 +48,6 @@ namespace CalvaVan.Classes
 
             HttpClient client = new HttpClient();
             var response = await client.SendAsync(claimRequest);
-            var stuff = response.Content;
             string results = await response.Content.ReadAsStringAsync();
 
             return JsonConvert.DeserializeObject<List<EquipmentClass>>(results);
@@ -71,7 +69,6 @@ namespace CalvaVan.Classes
 
             HttpClient client = new HttpClient();
             var response = await client.SendAsync(claimRequest);
-            var stuff = response.Content;
             string results = await response.Content.ReadAsStringAsync();
 
             return JsonConvert.DeserializeObject<List<EquipmentClass>>(results);
@@ -94,7 +91,6 @@ namespace CalvaVan.Classes
 
             HttpClient client = new HttpClient();
             var response = await client.SendAsync(claimRequest);
-            var stuff = response.Content;
             string results = await response.Content.ReadAsStringAsync();
 
             return JsonConvert.DeserializeObject<List<EquipmentClass>>(results);
@@ -114,7 +110,6 @@ namespace CalvaVan.Classes
 
             HttpClient client = new HttpClient();
             var response = await client.SendAsync(claimRequest);
-            var stuff = response.Content;
             string results = await response.Content.ReadAsStringAsync();
 
             return JsonConvert.DeserializeObject<List<EquipmentClass>>(results);
@@ -135,7 +130,6 @@ namespace CalvaVan.Classes
 
             HttpClient client = new HttpClient();
             var response = await client.SendAsync(claimRequest);
-            var stuff = response.Content;
             string results = await response.Content.ReadAsStringAsync();
 
             return JsonConvert.DeserializeObject<List<EquipmentClass>>(results);
@@ -157,7 +151,6 @@ namespace CalvaVan.Classes
 
             HttpClient client = new HttpClient();
             var response = await client.SendAsync(claimRequest);
-            var stuff = response.Content;
             var results = response.Content.ReadAsStringAsync().Result;
             return results;
 
@@ -181,7 +174,6 @@ namespace CalvaVan.Classes
 
             HttpClient client = new HttpClient();
             var response = await client.SendAsync(claimRequest);
-            var stuff = response.Content;
             var results = response.Content.ReadAsStringAsync().Result;
             return results;
 
@@ -202,7 +194,6 @@ namespace CalvaVan.Classes
 
             HttpClient client = new HttpClient();
             var response = await client.SendAsync(claimRequest);
-            var stuff = response.Content;
             string results = await response.Content.ReadAsStringAsync();
 
             return results;
@@ -225,7 +216,6 @@ namespace CalvaVan.Classes
 
             HttpClient client = new HttpClient();
             var response = await client.SendAsync(claimRequest);
-            var stuff = response.Content;
             string results = await response.Content.ReadAsStringAsync();
 
             return results;
@@ -246,7 +236,6 @@ namespace CalvaVan.Classes
 
             HttpClient client = new HttpClient();
             var response = await client.SendAsync(claimRequest);
-            var stuff = response.Content;
             string results = await response.Content.ReadAsStringAsync();
 
             return JsonConvert.DeserializeObject<List<EquipmentClass>>(results);
@@ -267,7 +256,6 @@ namespace CalvaVan.Classes
 
             HttpClient client = new HttpClient();
             var response = await client.SendAsync(claimRequest);
-            var stuff = response.Content;
             string results = await response.Content.ReadAsStringAsync();
 
             return results;
@@ -289,7 +277,6 @@ namespace CalvaVan.Classes
 
             HttpClient client = new HttpClient();
             var response = await client.SendAsync(claimRequest);
-            var stuff = response.Content;
             string results = await response.Content.ReadAsStringAsync();
 
             return JsonConvert.DeserializeObject<List<CrewClass>>(results);
@@ -308,7 +295,6 @@ namespace CalvaVan.Classes
 
             HttpClient client = new HttpClient();
             var response = await client.SendAsync(claimRequest);
-            var stuff = response.Content;
             string results = await response.Content.ReadAsStringAsync();
 
             return JsonConvert.DeserializeObject<List<string>>(results);
@@ -334,7 +320,6 @@ namespace CalvaVan.Classes
 
             HttpClient client = new HttpClient();
             var response = await client.SendAsync(claimRequest);
-            var stuff = response.Content;
             string results = await response.Content.ReadAsStringAsync();
 
             return JsonConvert.DeserializeObject<byte[]>(results);
@@ -356,7 +341,6 @@ namespace CalvaVan.Classes
 
             HttpClient client = new HttpClient();
             var response = await client.SendAsync(claimRequest);
-            var stuff = response.Content;
             string results = await response.Content.ReadAsStringAsync();
 
             return results;
@@ -379,7 +363,6 @@ namespace CalvaVan.Classes
 
             HttpClient client = new HttpClient();
             var response = await client.SendAsync(claimRequest);
-            var stuff = response.Content;
             string results = await response.Content.ReadAsStringAsync();
 
             return JsonConvert.DeserializeObject<List<EquipmentClass>>(results);

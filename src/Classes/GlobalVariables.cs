@@ -48,7 +48,6 @@ namespace CalvaVan.Classes
         HttpClient httpClient = new HttpClient();
         var webresp = await httpClient.SendAsync(_self);
         var result = webresp.Content;
-        var resp = webresp.Content.ReadAsStringAsync().Result;
         return await result.ReadAsStringAsync();
     }
 
@@ -64,7 +63,6 @@ namespace CalvaVan.Classes
         HttpClient httpClient = new HttpClient();
         var webresp = await httpClient.SendAsync(_self);
         var result = webresp.Content;
-        var resp = webresp.Content.ReadAsStringAsync().Result;
         return await result.ReadAsStringAsync();
     }
 
@@ -80,7 +78,6 @@ namespace CalvaVan.Classes
         HttpClient httpClient = new HttpClient();
         var webresp = await httpClient.SendAsync(_self);
         var result = webresp.Content;
-        var resp = webresp.Content.ReadAsStringAsync().Result;
         return await result.ReadAsStringAsync();
     }
 
@@ -96,7 +93,6 @@ namespace CalvaVan.Classes
         HttpClient httpClient = new HttpClient();
         var webresp = await httpClient.SendAsync(_self);
         var result = webresp.Content;
-        var resp = webresp.Content.ReadAsStringAsync().Result;
         return await result.ReadAsStringAsync();
     }
 
@@ -112,7 +108,6 @@ namespace CalvaVan.Classes
         HttpClient httpClient = new HttpClient();
         var webresp = await httpClient.SendAsync(_self);
         var result = webresp.Content;
-        var resp = webresp.Content.ReadAsStringAsync().Result;
         return await result.ReadAsStringAsync();
     }
 
@@ -128,7 +123,6 @@ namespace CalvaVan.Classes
             HttpClient httpClient = new HttpClient();
             var webresp = await httpClient.SendAsync(_self);
             var result = webresp.Content;
-            var resp = webresp.Content.ReadAsStringAsync().Result;
             return await result.ReadAsStringAsync();
         }
 
@@ -144,7 +138,6 @@ namespace CalvaVan.Classes
             HttpClient httpClient = new HttpClient();
             var webresp = await httpClient.SendAsync(_self);
             var result = webresp.Content;
-            var resp = webresp.Content.ReadAsStringAsync().Result;
             return await result.ReadAsStringAsync();
         }
 
@@ -160,7 +153,6 @@ namespace CalvaVan.Classes
             HttpClient httpClient = new HttpClient();
             var webresp = await httpClient.SendAsync(_self);
             var result = webresp.Content;
-            var resp = webresp.Content.ReadAsStringAsync().Result;
             return await result.ReadAsStringAsync();
         }
 
@@ -189,7 +181,6 @@ namespace CalvaVan.Classes
             HttpClient httpClient = new HttpClient();
             var webresp = await httpClient.SendAsync(_self);
             var result = webresp.Content;
-            var resp = webresp.Content.ReadAsStringAsync().Result;
             return await result.ReadAsStringAsync();
         }
         public static async Task<bool> IsOperatorClockedIn()
@@ -451,7 +442,6 @@ namespace CalvaVan.Classes
             HttpClient Profile = new HttpClient();
             var webresp = await Profile.SendAsync(_self);
             var result = webresp.Content;
-            var resp = webresp.Content.ReadAsStringAsync().Result;
             return JsonConvert.DeserializeObject<List<ProfileClass>>(await result.ReadAsStringAsync())?.FirstOrDefault();
         }
     }

@@ -18,7 +18,6 @@ namespace CalvaVan.Classes
 
             HttpClient client = new HttpClient();
             var response = await client.SendAsync(claimRequest);
-            var stuff = response.Content;
             var results = response.Content.ReadAsStringAsync().Result;
             return results;
         }
@@ -38,7 +37,6 @@ namespace CalvaVan.Classes
 
             HttpClient client = new HttpClient();
             var response = await client.SendAsync(claimRequest);
-            var stuff = response.Content;
             var results = response.Content.ReadAsStringAsync().Result;
             return results;
         }
@@ -54,7 +52,6 @@ namespace CalvaVan.Classes
 
             HttpClient client = new HttpClient();
             var response = await client.SendAsync(claimRequest);
-            var stuff = response.Content;
             var results = response.Content.ReadAsStringAsync().Result;
             // Convert.ToBoolean accepts only "True" or "False" (any case); any other reply throws
             // FormatException.
@@ -73,7 +70,6 @@ namespace CalvaVan.Classes
 
             HttpClient client = new HttpClient();
             var response = await client.SendAsync(claimRequest);
-            var stuff = response.Content;
             var results = response.Content.ReadAsStringAsync().Result;
             return results;
         }
