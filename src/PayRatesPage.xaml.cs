@@ -14,8 +14,7 @@ public partial class PayRatesPage : ContentPage
 
 	private async void SetupOperatorPayRates()
 	{
-        List<string> LvlList = new List<string>();
-		LvlList = await Classes.OperatorClass.GetAllPayRates();
+        List<string> LvlList = await Classes.OperatorClass.GetAllPayRates();
 
 
 		// The first entry is the header row: four "~"-separated titles for the four grid columns.

@@ -41,8 +41,8 @@ public partial class PreferredEquipmentPage : ContentPage
             var response = await client.SendAsync(requestMessage);
 
             var ResResult = await response.Content.ReadAsStringAsync();
-            List<PreferredInfoClass> rn = JsonConvert.DeserializeObject<List<PreferredInfoClass>>(ResResult);
-            if (rn.Count == 0)
+            List<PreferredInfoClass> preferredInfo = JsonConvert.DeserializeObject<List<PreferredInfoClass>>(ResResult);
+            if (preferredInfo.Count == 0)
             {
                 PreferredEquipmentLabel.Text = $"No Equipment Assigned";
                 PreferredEquipmentLabel.TextColor = Color.FromArgb("#A30000");
@@ -59,13 +59,13 @@ public partial class PreferredEquipmentPage : ContentPage
             else
             {
                 ImageLabel.IsVisible = true;
-                PreferredEquipmentLabel.Text = $"{rn[0].Info}";
+                PreferredEquipmentLabel.Text = $"{preferredInfo[0].Info}";
                 PreferredEquipmentLabel.TextColor = Color.FromArgb("#006F13");
                 // GetInfo is not awaited, so the crew, bus, code and foreman labels may still be
                 // empty when the indicator is hidden below.
                 GetInfo();
                 HeartButton.IsVisible = true;
-                if (rn[0].LikedMachine == true)
+                if (preferredInfo[0].LikedMachine == true)
                 {
                     HeartButton.Text = "❤️";
                 }
@@ -75,11 +75,11 @@ public partial class PreferredEquipmentPage : ContentPage
                 }
                 // The barcode kept here is what the heart button sends; while it stays empty,
                 // toggling only changes the icon.
-                equipmentID = rn[0].Barcode;
-                if (rn[0].Picture != null)
+                equipmentID = preferredInfo[0].Barcode;
+                if (preferredInfo[0].Picture != null)
                 {
                     // The factory makes a new stream over the picture each time it is called.
-                    byte[] picture = rn[0].Picture;
+                    byte[] picture = preferredInfo[0].Picture;
                     EquipmentPicture.Source = ImageSource.FromStream(() => new MemoryStream(picture));
                 }
                 else
@@ -111,11 +111,11 @@ public partial class PreferredEquipmentPage : ContentPage
             var client = new HttpClient();
             var response = await client.SendAsync(requestMessage);
             response.EnsureSuccessStatusCode();
-            var resulto = await response.Content.ReadAsStringAsync();
+            var result = await response.Content.ReadAsStringAsync();
         
             // Only the exact reply "False" counts as clocked out; any other body shows clocked in. An
             // error status or a failed request leaves the status blank.
-            if(resulto == "False")
+            if(result == "False")
             {
                 ClockInStatusLabel.Text = "Currently Clocked Out ❌";
                 ClockInStatusLabel.TextColor = Color.FromArgb("#A30000");

@@ -439,8 +439,8 @@ namespace CalvaVan.Classes
             _self.Headers.Add("Key", "YOUR_API_KEY");
             _self.Headers.Add("Phone", App.UserPhone);
  
-            HttpClient Profile = new HttpClient();
-            var webresp = await Profile.SendAsync(_self);
+            HttpClient httpClient = new HttpClient();
+            var webresp = await httpClient.SendAsync(_self);
             var result = webresp.Content;
             return JsonConvert.DeserializeObject<List<ProfileClass>>(await result.ReadAsStringAsync())?.FirstOrDefault();
         }
