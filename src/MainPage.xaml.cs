@@ -89,7 +89,7 @@ namespace CalvaVan
 			List<EquipmentClass> schedule = await EquipmentClass.GetUserEquipmentSchedule(App.OperatorUnique);
 			if (schedule.Count != 0)
 			{
-				TimeSpan remaining = schedule[0].AvailableTime - DateTime.Now.ToLocalTime();
+				TimeSpan remaining = schedule[0].AvailableTime - DateTime.Now;
 				if (remaining.Days == 0)
 				{
 					AcceptedShiftTitleLabel.Text = remaining.Hours.ToString() + " hours and " + remaining.Minutes.ToString() + " mins";
